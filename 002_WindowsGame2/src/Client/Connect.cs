@@ -57,7 +57,7 @@ namespace Client
         public static void ConnectServer()
         {
             //连接服务器
-            IPEndPoint ipep = new IPEndPoint(IPAddress.Parse("192.168.44.24"), 9050);
+            IPEndPoint ipep = new IPEndPoint(IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["ServerAddress"]), 9050);
             Socket server = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             try
             {
