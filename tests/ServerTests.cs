@@ -49,13 +49,31 @@ namespace Tests
             return Encoding.ASCII.GetString(data, 0, socket.Receive(data));
         }
 
-        [Fact]
-        public void AClientThatJoinsIsGreetedWithItsNumber()
+        private static int Number(string welcome)
         {
-            Socket client;
-            string welcome = Join(out client);
-            Assert.Matches(@"^welcome to my test server,client\d$", welcome);
-            client.Close();
+            Assert.Matches(@"^welcome to my test server,client\d+$", welcome);
+            return int.Parse(welcome.Substring("welcome to my test server,client".Length));
+        }
+
+        [Fact]
+        public void EachClientThatJoinsIsGreetedWithTheNextNumber()
+        {
+            Socket first, second;
+            int number = Number(Join(out first));
+            Assert.Equal(number + 1, Number(Join(out second)));
+            second.Close();
+            first.Close();
+        }
+
+        [Fact]
+        public void AClientThatLeavesFreesItsNumber()
+        {
+            Socket first, second;
+            string welcome = Join(out first);
+            first.Close();
+            Thread.Sleep(200);
+            Assert.Equal(welcome, Join(out second));
+            second.Close();
         }
     }
 }

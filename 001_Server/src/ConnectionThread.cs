@@ -102,6 +102,9 @@ namespace Server
             if( number == 1 )
             {
                 Console.WriteLine( "so,the fake server is " + fakeServer );
+                nm = Encoding.ASCII.GetBytes( "so,the fake server is " + fakeServer );
+                sock[number].Send( nm, nm.Length, SocketFlags.None );
+                System.Threading.Thread.Sleep( 500 ); //the client reads this reply on its own before the addresses
 
                 for( int i = 1; i < 2; i++ ) //send the client ips to the clients
                 {
@@ -124,7 +127,7 @@ namespace Server
 
             sock[number].Close(); //the socket is closed 
             Console.WriteLine( "client disconnected:{0} active connections", number );
-            MainProgram.setNumber( number-- );
+            MainProgram.setNumber( --number );
 
         }
     }

@@ -103,6 +103,7 @@ namespace Client
             //示例走到这里，所有玩家客户端已经建立了TCP连接，下面应当完成联机游戏中启动前的所有准备工作，
             //包括每个玩家创建udp通信线程，通信前用TCP交换监听端口，和对方延时，确定超时重发的delaytime等等。
             //先给出一些必要的变量
+            ConnectionThread.setBeginWork(true);
             ReceiveThread rt1 = new ReceiveThread();
             ThreadStart mystart1= new ThreadStart(rt1.Connected);
             Thread connectionThread = new Thread(mystart1);
@@ -136,8 +137,6 @@ namespace Client
             }
 
             ReceiveThread.setBeginWork(false);
-
-            ConnectionThread.setBeginWork(true);
 
             // The match time limit is 600000 ms, the same as totalTime.
             Timer.sleepTime = 600000;

@@ -37,6 +37,12 @@ namespace Client
                 data=new Byte[1024];
 
                 recv = socket.ReceiveFrom(data, ref remote);
+                if (!beginWork)     //a command that came after the handshakes: hand it on
+                {
+                    Array.Resize(ref data, Connect.commandLength);
+                    addCommand(data);
+                    break;
+                }
 
                 Console.WriteLine("Message received from {0}:", remote.ToString());
                 Console.WriteLine(recv);
