@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -84,6 +85,20 @@ namespace Tests
             game.Step();
         }
 
+        private static void Press(Keys key)
+        {
+            game.Step(key);
+            game.Step();
+        }
+
+        // How far one step to the left takes the player.
+        private static float Stride()
+        {
+            float x = me.position.X;
+            Press(Keys.Left);
+            return x - me.position.X;
+        }
+
         [Fact]
         public void PickupsGoThroughTheServerGivenAddressAndAreCounted()
         {
@@ -96,6 +111,60 @@ namespace Tests
             StepUntil(() => coins == 1);
             Assert.Equal(0, arena.article.article[4, 3]);
             Assert.Equal(1, MyInfo.length);
+        }
+
+        [Fact]
+        public void ItemsUsedWithTheKeysComeBackToTheirTargets()
+        {
+            MyInfo.head = MyInfo.length = 0;
+            MyInfo.addArticle(1);       // ice
+            MyInfo.addArticle(31);      // fast shoe
+            MyInfo.addArticle(4);       // slow shoe
+            MyInfo.addArticle(4);
+
+            Press(Keys.Space);          // on the player itself
+            StepUntil(() => me.getStatus() == 1);
+            float x = me.position.X;
+            Press(me.getDirection() == 2 ? Keys.Right : Keys.Left);    // frozen, it only turns
+            Assert.Equal(x, me.position.X);
+            StepUntil(() => me.getStatus() == 0);                      // until the turn comes back
+
+            Press(Keys.Q);
+            StepUntil(() => arena.playerArray[0].getSpeedValue() == 4);
+            Press(Keys.W);
+            StepUntil(() => arena.playerArray[1].getSpeedValue() == 1);
+            Press(Keys.E);
+            StepUntil(() => arena.playerArray[2].getSpeedValue() == 1);
+            Assert.Equal(0, MyInfo.length);
+        }
+
+        [Fact]
+        public void ThePlayerWalksAtTheSpeedThatItsShoesGive()
+        {
+            Article.useSlowShoe(me);
+            Assert.Equal(1, Stride());
+            Article.useFastShoe(me);
+            Assert.Equal(4, Stride());
+        }
+
+        [Fact]
+        public void AtTheTimeLimitPlayStopsAndTheServerSeesTheClientLeave()
+        {
+            TextWriter stdout = Console.Out;
+            StringWriter console = new StringWriter();
+            TextWriter output = TextWriter.Synchronized(console);
+            Console.SetOut(output);
+            try
+            {
+                Client.Timer.sleepTime = 100;       // the match time, shortened
+                Client.Timer.TimerSleep();
+                Assert.Equal(0, Stride());
+                StepUntil(() => { lock (output) return console.ToString().Contains("client disconnected"); });
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
         }
     }
 }

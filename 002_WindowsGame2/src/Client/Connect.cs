@@ -172,6 +172,8 @@ namespace Client
                     }
                     // A copy is kept for resending; the check byte advances and wraps 255 to 0.
                     saveQueue.addSave(cToSCommand);
+                    cToSCommand[9] = 0;     //the item use and the eaten cell go with this command only
+                    cToSCommand[10] = 0;
                     if (myCheckByte == 255)
                     {
                         myCheckByte = 0;

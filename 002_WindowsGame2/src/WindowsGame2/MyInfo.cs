@@ -134,7 +134,7 @@ namespace WindowsGame2
                 useArticle(2);
                 num[2] = false;
                 Connect.cToSCommand[9] &= 254;
-                Connect.cToSCommand[9] += 196; 
+                Connect.cToSCommand[9] += 192; 
                 Connect.setKeyUpdating();
             }
             if (ks.IsKeyUp(Keys.E))

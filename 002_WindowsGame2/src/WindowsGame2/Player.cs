@@ -92,7 +92,7 @@ namespace WindowsGame2
 
                 if (status != 1)            //iIce
                 {
-                    horizSpeed = 3;
+                    horizSpeed = speed;
                     vertSpeed = 0;
 
                     isMoving = true;
@@ -107,7 +107,7 @@ namespace WindowsGame2
 
                 if (status != 1)            //iIce
                 {
-                    horizSpeed = -3;
+                    horizSpeed = -speed;
                     vertSpeed = 0;
 
                     isMoving = true;
@@ -123,7 +123,7 @@ namespace WindowsGame2
                 if (status != 1)            //iIce
                 {
                     horizSpeed = 0;
-                    vertSpeed = -3;
+                    vertSpeed = -speed;
 
                     isMoving = true;
                 }
@@ -138,7 +138,7 @@ namespace WindowsGame2
                 if (status != 1)            //iIce
                 {
                     horizSpeed = 0;
-                    vertSpeed = 3;
+                    vertSpeed = speed;
 
                     isMoving = true;
                 }

@@ -12,6 +12,7 @@ namespace WindowsGame2
             {
                 game.Run();
             }
+            System.Environment.Exit(0);     //the network threads end with the game
         }
     }
 #endif
