@@ -1,5 +1,5 @@
 // Stand-in for the XNA framework's ContentManager: an asset such as "image\\moban" is the PNG file
-// image/moban.png under RootDirectory, which is empty by default (the working directory).
+// image/moban.png under the working directory.
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -11,15 +11,13 @@ namespace Microsoft.Xna.Framework.Content
     {
         private readonly List<Bitmap> loaded = new List<Bitmap>();
 
-        public string RootDirectory = "";
-
         public ContentManager(System.IServiceProvider serviceProvider)
         {
         }
 
         public T Load<T>(string assetName)
         {
-            string path = Path.Combine(RootDirectory, assetName.Replace('\\', Path.DirectorySeparatorChar) + ".png");
+            string path = assetName.Replace('\\', Path.DirectorySeparatorChar) + ".png";
             Bitmap image = new Bitmap(path);
             loaded.Add(image);
             return (T)(object)new Texture2D(image);

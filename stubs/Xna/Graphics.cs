@@ -24,9 +24,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Clear(Color color)
         {
-            lock (backBuffer)
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(backBuffer))
-                    g.Clear(color.value);
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(backBuffer))
+                g.Clear(color.value);
         }
     }
 
@@ -53,7 +52,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Begin()
         {
-            System.Threading.Monitor.Enter(device.backBuffer);
             target = System.Drawing.Graphics.FromImage(device.backBuffer);
         }
 
@@ -76,7 +74,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void End()
         {
             target.Dispose();
-            System.Threading.Monitor.Exit(device.backBuffer);
         }
     }
 }
