@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
@@ -148,6 +149,33 @@ namespace Tests
         }
 
         [Fact]
+        public void TheItemBarHoldsTenItems()
+        {
+            MyInfo.head = MyInfo.length = 0;
+            MyInfo.addArticle(1);
+            for (int i = 0; i < 10; i++)
+                MyInfo.addArticle(4);
+            Assert.Equal(10, MyInfo.length);
+            Assert.Equal(1, MyInfo.article[MyInfo.head]);
+            MyInfo.head = MyInfo.length = 0;
+        }
+
+        [Fact]
+        public void APeerIsSeenWalkingTheWayItsCommandSays()
+        {
+            Player peer = arena.playerArray[1];
+            byte[] command = new byte[CommandQueue.commandLength];
+            command[3] = 1 << 6;                // player 1
+            command[8] = 0x3B;                  // right at 3, up at 3
+            using (UdpClient udp = new UdpClient())
+                udp.Send(command, command.Length, "127.0.0.1", 9052);
+            for (int i = 0; i < 500 && peer.getSpeedV() == 0; i++)
+                Thread.Sleep(10);
+            Assert.Equal(3, peer.getSpeedH());
+            Assert.Equal(-3, peer.getSpeedV());
+        }
+
+        [Fact]
         public void AtTheTimeLimitPlayStopsAndTheServerSeesTheClientLeave()
         {
             TextWriter stdout = Console.Out;
@@ -165,6 +193,51 @@ namespace Tests
             {
                 Console.SetOut(stdout);
             }
+        }
+    }
+}
+
+namespace Tests
+{
+    public class CommandQueueTests
+    {
+        // A command stamped with the time left, in ms, in bytes 0 to 2.
+        private static byte[] Stamped(int timeLeft)
+        {
+            byte[] command = new byte[CommandQueue.commandLength];
+            command[0] = (byte)(timeLeft / 4096);
+            command[1] = (byte)(timeLeft % 4096 / 16);
+            command[2] = (byte)(timeLeft % 16 << 4);
+            return command;
+        }
+
+        private static int TimeLeft(byte[] command)
+        {
+            return command[0] * 4096 + command[1] * 16 + (command[2] >> 4);
+        }
+
+        [Fact]
+        public void CommandsComeOutEarliestFirstAllRoundTheRing()
+        {
+            CommandQueue queue = new CommandQueue();
+            for (int t = 3000; t > 0; t -= 3)
+            {
+                queue.addCommand(Stamped(t));
+                queue.addCommand(Stamped(t + 2));       // sent before the others, it came last but one
+                queue.addCommand(Stamped(t + 1));
+                Assert.Equal(t + 2, TimeLeft(queue.getCommand()));
+                Assert.Equal(t + 1, TimeLeft(queue.getCommand()));
+                Assert.Equal(t, TimeLeft(queue.getCommand()));
+            }
+        }
+
+        [Fact]
+        public void AResendFindsTheLastCommandSaved()
+        {
+            CommandQueue queue = new CommandQueue();
+            byte[] sent = Stamped(5000);
+            queue.addSave(sent);
+            Assert.Equal(sent[1], queue.getBackCommand(sent[0])[1]);
         }
     }
 }

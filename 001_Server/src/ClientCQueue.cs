@@ -49,7 +49,7 @@ namespace Server
                 return null;
             }
             else {
-                iterRequire = counter - index + 1;
+                iterRequire = counter - index;
                 iterCounter = 0;
                 iterator = head;
                 while( iterator != null && iterCounter < iterRequire ) {

@@ -12,6 +12,7 @@ namespace Server
         public static String[] clientsIP = new string[100];
         private bool isLocked = false;
         public int number;
+        public volatile bool accepted = false;
 
         public static TimeSpan minTimeDelay;
         public static int fakeServer;
@@ -48,12 +49,14 @@ namespace Server
             {
                 // no free slot for this client: take the pending connection and close it
                 Socket rejected = threadListener.AcceptSocket();
+                accepted = true;
                 rejected.Close();
                 Console.WriteLine( "client rejected:{0} active connections", number );
                 return;
             }
 
             sock[number] = threadListener.AcceptSocket();
+            accepted = true;
 
             // Get the client's IP
             IPEndPoint clientep = (IPEndPoint)sock[number].RemoteEndPoint;
@@ -78,7 +81,8 @@ namespace Server
                 String receivedData = Encoding.ASCII.GetString( nm, 0, receivedDataLength );
                 Console.WriteLine( receivedData );
 
-                DateTime UTCTime = Convert.ToDateTime( receivedData );
+                DateTime UTCTime;
+                if( !DateTime.TryParse( receivedData, out UTCTime ) ) UTCTime = DateTime.MinValue; //a time that can't be read counts as the longest delay
                 DateTime now = DateTime.Now;
 
                 TimeSpan clientDelay = now.Subtract( UTCTime );
@@ -120,7 +124,8 @@ namespace Server
             {
                 nm = new byte[1024];
 
-                receivedDataLength = sock[number].Receive( nm );
+                try { receivedDataLength = sock[number].Receive( nm ); }
+                catch( SocketException ) { break; } //the connection was reset
                 if( receivedDataLength == 0 ) break; //disconnected
                 if( Encoding.ASCII.GetString( nm, 0, receivedDataLength ).Equals( "exit" ) ) break;
             }

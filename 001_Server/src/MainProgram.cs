@@ -38,7 +38,7 @@ namespace Server
 
                 Thread newthread = new Thread( new ThreadStart( newconnection.ReceiveClient ) );
                 newthread.Start();
-                Thread.Sleep( 1000 ); //the new thread accepts the client before the next poll
+                while( !newconnection.accepted ) Thread.Sleep( 10 ); //the new thread accepts the client before the next poll
             }
         }
 

@@ -91,12 +91,12 @@ namespace Client
 
             receive = server.Receive(data_bytes);
             string fakeNum = Encoding.ASCII.GetString(data_bytes, 0, receive);
-            // The second reply also ends in a one-based digit; isFake is set when it matches this
-            // client's one-based number.
+            // The second reply also ends in a one-based digit; isFake is set when it names this
+            // client.
             fakeNumber = int.Parse(fakeNum.Substring(fakeNum.Length - 1)) - 1;
             Console.WriteLine("fake number is:" + fakeNumber);
             Console.WriteLine(fakeNumber);
-            if (fakeNumber == (myPlayerID + 1))
+            if (fakeNumber == myPlayerID)
             {
                 isFake = true;
             }

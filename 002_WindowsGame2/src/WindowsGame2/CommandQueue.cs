@@ -40,20 +40,19 @@ namespace WindowsGame2
 
         public void addCommand(byte[] c)       //对接受到的命令的队列，要按照验证字进行排序便于操作，有些命令包可能传输延时    大于后面的包。。
         {
-            // When tail is 0, lastIndex is -1.
-            int lastIndex = tail - 1;
+            // When tail is 0, lastIndex wraps to the last slot.
+            int lastIndex = (tail + totalNumber - 1) % totalNumber;
             // The sort key is the 20-bit timestamp from bytes 0 to 2. Because it is remaining
             // time, larger means earlier.
             Int64 newIndex = ((Int64)c[0]) * 256 * 16 + ((Int64)c[1]) * 16 + ((Int64)(c[2] >> 4));
             Int64 prevIndex = ((Int64)command[lastIndex][0]) * 256 * 16 + ((Int64)command[lastIndex][1]) * 16 + ((Int64)(command[lastIndex][2] >> 4));
-            // An empty queue is refused here.
-            if ((counter < totalNumber - 1 )&& counter >0) 
+            if (counter < totalNumber - 1 ) 
             {
                 // Shifts later-stamped entries back one slot until the new command's place is
-                // found, keeping the queue ordered by timestamp.
-                while (newIndex > prevIndex)
+                // found or every queued entry has moved, keeping the queue ordered by timestamp.
+                while (newIndex > prevIndex && lastIndex != (head + totalNumber - 1) % totalNumber)
                 {
-                    Array.Copy(command[lastIndex], command[lastIndex + 1], commandLength);
+                    Array.Copy(command[lastIndex], command[(lastIndex + 1) % totalNumber], commandLength);
                     lastIndex--;
                     if (lastIndex < 0)
                     {
@@ -63,7 +62,7 @@ namespace WindowsGame2
                 }
                 if (lastIndex >= totalNumber - 1)
                 {
-                    lastIndex = tail % totalNumber;
+                    lastIndex = -1;     //the slot after the last one is slot 0
                 }
                 Array.Copy(c, command[lastIndex + 1], c.Length);
                 tail++;
@@ -131,6 +130,7 @@ namespace WindowsGame2
             }
             if (head == tail)  //排除异常
             {
+                head = (head + 1) % totalNumber;
                 Console.WriteLine("Out of Command Queue's range!");
             }
             else
@@ -141,12 +141,12 @@ namespace WindowsGame2
         }
 
         /// <summary>
-        /// Walks backward from tail looking for a match on byte 0 only. The match is copied with
-        /// byte 0 set to 0; if none is found, an all-zero command comes back.
+        /// Walks backward from the last command looking for a match on byte 0 only. The match is
+        /// copied with byte 0 set to 0; if none is found, an all-zero command comes back.
         /// </summary>
         public byte[] getBackCommand(byte checkByte)  //得到用于重传的信令。
         {
-            int tempIndex = tail;
+            int tempIndex = tail - 1;
             bool hasCheckByte = false;
             byte[] tempCommand = new byte[commandLength];
             for (int i = 0; i < counter; i++)  //防止循环无限进行

@@ -44,14 +44,12 @@ namespace WindowsGame2
 
         public static void addArticle(int n)
         {
-            if (n != 0)
+            if (n != 0 && length < 10)
             {
                 // Ring buffer of ten slots: the next free slot is head plus length, wrapped; with
                 // head 8 and length 3 it is slot 1.
                 int t = (head + length) % 10;
                 article[t] = n;
-                // Length is not capped here, so an eleventh item overwrites the head slot and
-                // length passes ten.
                 length++;
             }
         }
@@ -165,7 +163,7 @@ namespace WindowsGame2
             int i = yellowBoy % 10, k = -1;
             if (yellowBoy >= 10)
             {
-                k = (yellowBoy - i) / 10;
+                k = (yellowBoy - i) / 10 % 10;
             }
             num_rect.Y = 0;
             // Digits sit side by side in the number sheet, 20 pixels wide each.

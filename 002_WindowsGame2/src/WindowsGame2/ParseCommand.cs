@@ -81,11 +81,9 @@ namespace WindowsGame2
 
                     horizSpeed= (command[8] & horiSpeedMask) >> 4;
                     if (horizSpeed > 8) horizSpeed = -(horizSpeed - 8);
-                    else horizSpeed -= 8;
 
                     vertSpeed = command[8] & vertSpeedMask;
                     if(vertSpeed > 8) vertSpeed = -(vertSpeed - 8);
-                    else vertSpeed -= 8;
 
                     player.setSpeedH(horizSpeed);
                     player.setSpeedV(vertSpeed);
