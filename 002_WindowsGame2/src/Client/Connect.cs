@@ -138,8 +138,7 @@ namespace Client
 
             ReceiveThread.setBeginWork(false);
 
-            // The match time limit is 600000 ms, the same as totalTime.
-            Timer.sleepTime = 600000;
+            Timer.sleepTime = totalTime;
             Thread sendThread = new Thread(new ThreadStart(Timer.TimerSleep));
             sendThread.Start();
             //当前游戏实现中只用该线程设置游戏游戏限时，也可以用于发送时间戳等等。
