@@ -122,8 +122,7 @@ namespace Client
                 DateTime time1 = DateTime.Now;
                 data_bytes = Encoding.ASCII.GetBytes(myPlayerID.ToString());
                 clientSocket[i].SendTo(data_bytes, data_bytes.Length, SocketFlags.None, clientPoint);
-                IPEndPoint clients = new IPEndPoint(IPAddress.Any, 0); ;
-                remote[i] = clients;
+                remote[i] = new IPEndPoint(IPAddress.Any, 0);
                 data_bytes = new byte[1024];
                 // This blocks until the peer answers. The round trip for the first peer is stored
                 // in timeModified.

@@ -32,8 +32,7 @@ namespace Client
 
             while (beginWork)
             {
-                IPEndPoint sender= new IPEndPoint(IPAddress.Any, 0);
-                EndPoint remote = (EndPoint)(sender);
+                EndPoint remote = new IPEndPoint(IPAddress.Any, 0);
                 data=new Byte[1024];
 
                 recv = socket.ReceiveFrom(data, ref remote);
