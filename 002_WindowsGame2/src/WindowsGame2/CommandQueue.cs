@@ -44,8 +44,8 @@ namespace WindowsGame2
             int lastIndex = (tail + totalNumber - 1) % totalNumber;
             // The sort key is the 20-bit timestamp from bytes 0 to 2. Because it is remaining
             // time, larger means earlier.
-            Int64 newIndex = ((Int64)c[0]) * 256 * 16 + ((Int64)c[1]) * 16 + ((Int64)(c[2] >> 4));
-            Int64 prevIndex = ((Int64)command[lastIndex][0]) * 256 * 16 + ((Int64)command[lastIndex][1]) * 16 + ((Int64)(command[lastIndex][2] >> 4));
+            Int64 newIndex = c[0] * 256 * 16 + c[1] * 16 + (c[2] >> 4);
+            Int64 prevIndex = command[lastIndex][0] * 256 * 16 + command[lastIndex][1] * 16 + (command[lastIndex][2] >> 4);
             if (counter < totalNumber - 1 ) 
             {
                 // Shifts later-stamped entries back one slot until the new command's place is
@@ -58,7 +58,7 @@ namespace WindowsGame2
                     {
                         lastIndex += totalNumber;
                     }
-                    prevIndex = ((Int64)command[lastIndex][0]) * 256 * 16 + ((Int64)command[lastIndex][1]) * 16 + ((Int64)(command[lastIndex][2] >> 4));
+                    prevIndex = command[lastIndex][0] * 256 * 16 + command[lastIndex][1] * 16 + (command[lastIndex][2] >> 4);
                 }
                 if (lastIndex >= totalNumber - 1)
                 {
