@@ -8,7 +8,7 @@ namespace Server
 {
     class MainProgram
     {
-        TcpListener client;
+        TcpListener listener;
         static int number = 0;
 
         public static void setNumber( int n )
@@ -20,13 +20,13 @@ namespace Server
 
         public MainProgram()
         {
-            client = new TcpListener( IPAddress.Any, 9050 );
-            client.Start();
+            listener = new TcpListener( IPAddress.Any, 9050 );
+            listener.Start();
 
             Console.WriteLine( "waiting for clients..." );
             while( true )
             {
-                while( !client.Pending() ) //if there is no client connect request
+                while( !listener.Pending() ) //if there is no client connect request
                 {
                     Thread.Sleep( 1000 ); //sleep for 1 seconds
                 }  
@@ -34,7 +34,7 @@ namespace Server
                 Console.WriteLine( number );
 
                 ConnectionThread newconnection = new ConnectionThread( number );
-                newconnection.threadListener = client;
+                newconnection.threadListener = listener;
 
                 Thread newthread = new Thread( new ThreadStart( newconnection.ReceiveClient ) );
                 newthread.Start();
@@ -45,7 +45,7 @@ namespace Server
         public static void Main()
         {
             number = 0;
-            MainProgram mp = new MainProgram(); 
+            new MainProgram();
         }
     }
 }
