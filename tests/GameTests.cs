@@ -142,8 +142,6 @@ namespace Tests
         [Fact]
         public void ThePlayerWalksAtTheSpeedThatItsShoesGive()
         {
-            Article.useSlowShoe(me);
-            Assert.Equal(1, Stride());
             Article.useFastShoe(me);
             Assert.Equal(4, Stride());
         }

@@ -1,49 +1,37 @@
-// Stand-in for the XNA framework's audio, a device: the engine, banks and cues only keep their
-// names; no sound file is read and nothing is played.
+// Stand-in for the XNA framework's audio, a device: the engine, banks and cues are made as the game
+// asks, but no sound file is read and nothing is played.
 namespace Microsoft.Xna.Framework.Audio
 {
     public class AudioEngine
     {
-        public readonly string Name;
-
         public AudioEngine(string settingsFile)
         {
-            Name = settingsFile;
         }
     }
 
     public class WaveBank
     {
-        public readonly string Name;
-
         public WaveBank(AudioEngine audioEngine, string nonStreamingWaveBankFilename)
         {
-            Name = nonStreamingWaveBankFilename;
         }
     }
 
     public class SoundBank
     {
-        public readonly string Name;
-
         public SoundBank(AudioEngine audioEngine, string filename)
         {
-            Name = filename;
         }
 
         public Cue GetCue(string name)
         {
-            return new Cue(name);
+            return new Cue();
         }
     }
 
     public class Cue
     {
-        public readonly string Name;
-
-        internal Cue(string name)
+        internal Cue()
         {
-            Name = name;
         }
     }
 }
